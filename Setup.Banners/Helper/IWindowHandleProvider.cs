@@ -1,0 +1,7 @@
+namespace taldario.PDFCreator.Setup.Banners.Helper
+{
+    public interface IWindowHandleProvider
+    {
+        void UnHideMainWindow();
+    }
+}

@@ -1,0 +1,6 @@
+namespace taldario.PDFCreator.Setup.Banners
+{
+    public interface IBanner
+    {
+    }
+}
