@@ -132,7 +132,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
 
         public bool IsStepRequired(UserInput userInput)
         {
-            return !_setupStatusProvider.Status.InstalledSuccessfully();
+            return _setupStatusProvider.Status.InstalledSuccessfully();
         }
 
         public virtual Task ExecuteWorkflowStep(UserInput userInput)
