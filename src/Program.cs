@@ -49,7 +49,6 @@ namespace taldario.PDFCreator.Setup.GUI
 
             var userInput = userInputHelper.GenerateDefaultUserInput();
             new CommandLineHelper().Evaluate(userInput, args);
-            userInputHelper.ApplyRestrictions(userInput);
 
             var launchConditions = new ILaunchCondition[]
             {

@@ -59,10 +59,10 @@ namespace Setup.Tests
                 printerHelper.Setup(p => p.GetPdfCreatorPrinters()).Returns(new List<string>());
                 SetupRunner = new SetupRunner(new SetupParamsHelper(), Mock.Of<IInnoSetupHelper>(), printerHelper.Object,
                     PrinterInstaller.Object, SettingsBackup.Object, ArchitectTool.Object, edition.Object,
-                    Mock.Of<IUserInputHelper>(), new TranslationFactory(), AppSearch.Object, Wix.Object, ProcessStarter.Object);
+                    new UserInputHelper(edition.Object, Mock.Of<IDefaultInstallPathProvider>()), new TranslationFactory(), AppSearch.Object, Wix.Object, ProcessStarter.Object);
             }
 
-            public Task<InstallResult> Run() => SetupRunner.RunInstall(new UserInput { InstallDirectory = "dir" });
+            public Task<InstallResult> Run() => SetupRunner.RunInstall(new UserInput { InstallDirectory = "dir", HotFolderIsSelected = true });
         }
 
         [Fact]
@@ -78,6 +78,7 @@ namespace Setup.Tests
             runner.ArchitectTool.Verify(a => a.CopyInstallerToInstallDir(It.IsAny<UserInput>()));
             runner.SettingsBackup.Verify(s => s.RestoreSettings());
             runner.ProcessStarter.VerifyNoOtherCalls();
+            runner.Wix.Verify(w => w.StartInstall(It.Is<string>(args => args.StartsWith("ADDLOCAL=\"MAINPROGRAM\" "))));
         }
 
         [Fact]

@@ -159,6 +159,8 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
         {
             _logger.Info("Starting installation");
             int[] acceptedResultCodes = { 0, 1641, 3010 }; //Success, Success with restart initiated, Success with reboot required
+            // Restrictions come first, so the package gets no component the edition does not offer.
+            _userInputHelper.ApplyRestrictions(userInput);
             var args = _setupParamsHelper.GetSetupArgs(userInput);
 
             // The extra property is appended only when an Inno Setup installation is found.
@@ -222,8 +224,6 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
             _logger.Info("Run RunPreInstallTasks");
 
             UpdateCurrentAction(_translation.BackupSettingsAndPrinters);
-
-            _userInputHelper.ApplyRestrictions(userInput);
 
             // Printers are recorded before the MSI run so any it removes can be re-added
             // afterwards. Settings are backed up for restore after installation.
