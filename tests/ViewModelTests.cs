@@ -48,7 +48,9 @@ namespace Setup.Tests
             Assert.True(viewModel.IsStepRequired(userInput));
 
             var step = viewModel.ExecuteWorkflowStep(userInput);
-            (accept ? viewModel.ContinueWithArchitectCommand : viewModel.ContinueWithoutArchitectCommand).Execute(null);
+            var command = accept ? viewModel.ContinueWithArchitectCommand : viewModel.ContinueWithoutArchitectCommand;
+            command.Execute(null);
+            command.Execute(null); // a double-click
             await step;
 
             Assert.Equal(accept, userInput.PdfArchitectIsSelected);

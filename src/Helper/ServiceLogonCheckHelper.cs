@@ -9,6 +9,9 @@ namespace taldario.PDFCreator.Setup.GUI.Helper
         private static extern bool LogonUser(string pszUsername, string pszDomain, string pszPassword,
             int dwLogonType, int dwLogonProvider, ref IntPtr phToken);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         public bool CanLogon(string fullName, string password)
         {
             var handle = IntPtr.Zero;
@@ -27,7 +30,10 @@ namespace taldario.PDFCreator.Setup.GUI.Helper
             }
 
             //logonType = LOGON32_LOGON_SERVICE LogonProvider = LOGON32_PROVIDER_DEFAULT
-            return LogonUser(username, domain, password, 5, 0, ref handle);
+            var canLogon = LogonUser(username, domain, password, 5, 0, ref handle);
+            if (handle != IntPtr.Zero)
+                CloseHandle(handle);
+            return canLogon;
         }
     }
 }

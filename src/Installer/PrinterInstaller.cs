@@ -66,11 +66,13 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
                  };
                  _logger.Info("Running PrinterHelper with arguments: {0}", printerHelperStartInfo.Arguments);
 
-                 var process = _processStarter.StartWithSameElevation(printerHelperStartInfo);
-                 process.WaitForExit();
+                 using (var process = _processStarter.StartWithSameElevation(printerHelperStartInfo))
+                 {
+                     process.WaitForExit();
 
-                 _logger.Info("PrinterHelper returned with exit code {0}", process.ExitCode);
-                 return process.ExitCode == 0;
+                     _logger.Info("PrinterHelper returned with exit code {0}", process.ExitCode);
+                     return process.ExitCode == 0;
+                 }
              });
         }
 

@@ -135,14 +135,15 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
                 WindowStyle = ProcessWindowStyle.Hidden,
             };
 
-            var process = _processStarter.StartWithSameElevation(msiStartInfo);
+            using (var process = _processStarter.StartWithSameElevation(msiStartInfo))
+            {
+                // The wait runs on a pool thread, so the calling thread is not blocked.
+                await Task.Run(() => process.WaitForExit());
 
-            // The wait runs on a pool thread, so the calling thread is not blocked.
-            await Task.Run(() => process.WaitForExit());
-
-            _wixSharpSetup.IsCurrentlyInstalled = false;
-            _logger.Info("MSI completed uninstallation with exit code {0}", process.ExitCode);
-            return process.ExitCode;
+                _wixSharpSetup.IsCurrentlyInstalled = false;
+                _logger.Info("MSI completed uninstallation with exit code {0}", process.ExitCode);
+                return process.ExitCode;
+            }
         }
 
         /// <summary>
@@ -274,8 +275,8 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
             {
                 // Never fails the setup. A missing key is skipped through the null check, and
                 // errors are only logged.
-                var key = Registry.LocalMachine.OpenSubKey(ProjectConstants.RegistrySettingsPath, true);
-                key?.SetValue("SetupLanguage", userInput.LanguageIso2LetterCode);
+                using (var key = Registry.LocalMachine.OpenSubKey(ProjectConstants.RegistrySettingsPath, true))
+                    key?.SetValue("SetupLanguage", userInput.LanguageIso2LetterCode);
             }
             catch (Exception ex)
             {

@@ -19,8 +19,8 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private readonly IPdfArchitectTool _pdfArchitectTool;
         /// <summary>
-        /// Completed once by either command; a second SetResult would throw
-        /// InvalidOperationException.
+        /// Completed by the first command; a later press (a double-click or the other button) still
+        /// records its choice, but does not complete it again.
         /// </summary>
         private readonly TaskCompletionSource<object> _taskCompletionSource = new TaskCompletionSource<object>();
         private UserInput _userInput;
@@ -39,7 +39,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
             Logger.Info("User declined PDF Architect install on second chance screen");
             _userInput.PdfArchitectSecondChanceSelection = PdfArchitectSecondChance.DeclinedAccepted;
             _userInput.PdfArchitectIsSelected = false;
-            _taskCompletionSource.SetResult(null);
+            _taskCompletionSource.TrySetResult(null);
         }
 
         private void ContinueWithArchitect(object obj)
@@ -47,7 +47,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
             Logger.Info("User accepted PDF Architect install on second chance screen");
             _userInput.PdfArchitectIsSelected = true;
             _userInput.PdfArchitectSecondChanceSelection = PdfArchitectSecondChance.Accepted;
-            _taskCompletionSource.SetResult(null);
+            _taskCompletionSource.TrySetResult(null);
         }
 
         public bool IsStepRequired(UserInput userInput)
