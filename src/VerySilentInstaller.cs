@@ -1,6 +1,7 @@
 using NLog;
 using taldario.PDFCreator.Setup.GUI.Helper;
 using taldario.PDFCreator.Setup.GUI.Installer;
+using taldario.PDFCreator.Setup.GUI.SetupStatusExtension;
 using taldario.PDFCreator.Setup.GUI.Workflow;
 using System;
 using System.Threading.Tasks;
@@ -38,11 +39,7 @@ namespace taldario.PDFCreator.Setup.GUI
                 }
 
                 var result = await _setupRunner.RunInstall(userInput);
-
-                var status = _setupStatusProvider.Status;
-                status.SetupResult = result.SetupResult;
-                status.ExitReason = result.ExitReason;
-                status.MsiExitCode = result.ExitCode;
+                _setupStatusProvider.Status.StoreInstallResult(result);
                 return result.ExitReason;
             }
             catch (Exception ex)

@@ -1,4 +1,5 @@
 using taldario.PDFCreator.Setup.GUI.Installer;
+using taldario.PDFCreator.Setup.GUI.SetupStatusExtension;
 using taldario.PDFCreator.Setup.GUI.Workflow;
 using taldario.PDFCreator.Setup.Helper.Translations;
 using System.Threading.Tasks;
@@ -60,11 +61,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
         public virtual async Task ExecuteWorkflowStep(UserInput userInput)
         {
             var result = await _setupRunner.RunInstall(userInput);
-
-            var status = _setupStatusProvider.Status;
-            status.SetupResult = result.SetupResult;
-            status.ExitReason = result.ExitReason;
-            status.MsiExitCode = result.ExitCode;
+            _setupStatusProvider.Status.StoreInstallResult(result);
 
             await MinimumDisplayTimeTask;
         }
