@@ -39,7 +39,7 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
         /// backslashes are doubled so they don't escape the closing quote. Example: My Printer\
         /// becomes "My Printer\\".
         /// </summary>
-        private string EscapeArgument(string arg)
+        internal static string EscapeArgument(string arg)
         {
             if (arg.Contains(" ") || arg.Contains("\""))
             {

@@ -1,4 +1,5 @@
 using NLog;
+using taldario.PDFCreator.Setup.GUI.Installer;
 using taldario.PDFCreator.Setup.GUI.ViewModels;
 using taldario.PDFCreator.Setup.GUI.Views;
 using taldario.PDFCreator.Setup.Helper;
@@ -101,7 +102,7 @@ namespace taldario.PDFCreator.Setup.GUI.Manager
                 }
             }
 
-            var arguments = Environment.GetCommandLineArgs().Skip(1).Select(arg => arg.Contains(" ") ? "\"" + arg + "\"" : arg);
+            var arguments = Environment.GetCommandLineArgs().Skip(1).Select(PrinterInstaller.EscapeArgument);
             _processStarter.StartWithSameElevation(updateFile, string.Join(" ", arguments));
             Environment.Exit((int)ExitReason.Success);
             return false;
