@@ -109,7 +109,7 @@ namespace Setup.Tests
         public async Task RunInstall_SameVersion_IsUninstalledFirst()
         {
             var runner = new Runner(0);
-            runner.AppSearch.SetupSequence(a => a.GetVersionProductVersionFromUpgradeCode()).Returns(new Version(5, 1, 0)).Returns((Version)null);
+            runner.AppSearch.SetupSequence(a => a.GetProductVersionFromUpgradeCode()).Returns(new Version(5, 1, 0)).Returns((Version)null);
             runner.AppSearch.Setup(a => a.GetProductCodeFromUpgradeCode()).Returns("{CODE}");
             runner.ProcessStarter.Setup(p => p.StartWithSameElevation(It.Is<ProcessStartInfo>(i => i.FileName == "msiexec.exe" && i.Arguments == "/qn /x{CODE}")))
                 .Returns(() => Exiting(true));
@@ -125,7 +125,7 @@ namespace Setup.Tests
         public async Task RunInstall_UninstallThatLeavesTheVersion_FailsBeforeTheMsi()
         {
             var runner = new Runner(0);
-            runner.AppSearch.Setup(a => a.GetVersionProductVersionFromUpgradeCode()).Returns(new Version(5, 1, 0));
+            runner.AppSearch.Setup(a => a.GetProductVersionFromUpgradeCode()).Returns(new Version(5, 1, 0));
             runner.ProcessStarter.Setup(p => p.StartWithSameElevation(It.IsAny<ProcessStartInfo>())).Returns(() => Exiting(false));
 
             var result = await runner.Run();

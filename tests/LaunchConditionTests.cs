@@ -54,7 +54,7 @@ namespace Setup.Tests
             var innoSetupHelper = new Mock<IInnoSetupHelper>();
             innoSetupHelper.Setup(i => i.IsPdfcreatorInnoSetupInstalled()).Returns(innoSetupInstalled);
             var appSearch = new Mock<IAppSearchWrapper>();
-            appSearch.Setup(a => a.GetVersionProductVersionFromUpgradeCode()).Returns(installedVersion == null ? null : new Version(installedVersion));
+            appSearch.Setup(a => a.GetProductVersionFromUpgradeCode()).Returns(installedVersion == null ? null : new Version(installedVersion));
             return new CheckUpdateOrExitLaunchCondition(new TranslationFactory(), versionHelper.Object, _statusProvider,
                 innoSetupHelper.Object, _interactionInvoker.Object, appSearch.Object).CheckCondition(isInteractive);
         }

@@ -10,7 +10,7 @@ namespace taldario.PDFCreator.Setup.GUI.Helper
     /// </summary>
     public class AppSearchWrapper : IAppSearchWrapper
     {
-        public Version GetVersionProductVersionFromUpgradeCode()
+        public Version GetProductVersionFromUpgradeCode()
         {
             var productCode = GetProductCodeFromUpgradeCode();
             return productCode == null ? null : AppSearch.GetProductVersion(productCode);

@@ -11,7 +11,7 @@ namespace taldario.PDFCreator.Setup.GUI.Helper
         /// <summary>
         /// Neither lookup takes a parameter, so the upgrade code comes from the implementation.
         /// </summary>
-        Version GetVersionProductVersionFromUpgradeCode();
+        Version GetProductVersionFromUpgradeCode();
 
         string GetProductCodeFromUpgradeCode();
     }

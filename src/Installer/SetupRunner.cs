@@ -213,7 +213,7 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
             // Requires InitSetup to have run, since VersionString is read from the wrapped setup.
             var version = new Version(VersionString);
 
-            var installedVersion = _appSearchWrapper.GetVersionProductVersionFromUpgradeCode();
+            var installedVersion = _appSearchWrapper.GetProductVersionFromUpgradeCode();
             if (installedVersion == null)
                 return false;
 

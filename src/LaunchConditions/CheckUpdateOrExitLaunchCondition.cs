@@ -44,7 +44,7 @@ namespace taldario.PDFCreator.Setup.GUI.LaunchConditions
                 return ExitReason.Success;
             }
 
-            var installedVersion = _appSearchWrapper.GetVersionProductVersionFromUpgradeCode();
+            var installedVersion = _appSearchWrapper.GetProductVersionFromUpgradeCode();
             // No product with this upgrade code means a fresh install, and IsUpdate is left as it
             // is.
             if (installedVersion == null)
