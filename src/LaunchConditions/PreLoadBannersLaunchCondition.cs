@@ -20,7 +20,7 @@ namespace taldario.PDFCreator.Setup.GUI.LaunchConditions
         {
             Task.Run(async () =>
             {
-                await _bannerManager.GetBanner("setup_progress");
+                await _bannerManager.GetBanner(BannerSlots.ProgressSlot);
             });
 
             return ExitReason.Success;

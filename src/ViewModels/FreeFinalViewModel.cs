@@ -42,7 +42,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
 
         private async Task ApplyBanner()
         {
-            var inlineBanner = await _bannerManager.GetBanner("setup_final") as InlineBanner;
+            var inlineBanner = await _bannerManager.GetBanner(BannerSlots.FinalSlot) as InlineBanner;
             // Any other banner type, or none at all, leaves BannerControl null.
             if (inlineBanner == null)
                 return;

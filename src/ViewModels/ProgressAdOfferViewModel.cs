@@ -64,7 +64,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
 
         public override async Task ExecuteWorkflowStep(UserInput userInput)
         {
-            _bannerTask = _bannerManager.GetBanner("setup_progress");
+            _bannerTask = _bannerManager.GetBanner(BannerSlots.ProgressSlot);
 
             var bannerWaitTime = TimeSpan.FromSeconds(3);
             // The installation starts before the banner wait, so both run concurrently.
