@@ -2,6 +2,7 @@ using NLog;
 using taldario.PDFCreator.Setup.Helper;
 using taldario.PDFCreator.Setup.Shared.Helper;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -121,7 +122,7 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
             return await RunPrinterHelper(printerHelperExe, args);
         }
 
-        public async Task<bool> InstallOrUpdatePrinterIfRequired(string installDir, System.Collections.Generic.IEnumerable<string> missingPrinters)
+        public async Task<bool> InstallOrUpdatePrinterIfRequired(string installDir, IEnumerable<string> missingPrinters)
         {
             // Materialized once because the sequence is tested and enumerated more than once.
             var missingPrinterList = missingPrinters.ToList();

@@ -50,9 +50,9 @@ namespace taldario.PDFCreator.Setup.GUI.Installer
 
             // Each value is quoted and its inner quotes are doubled, and a null value becomes
             // empty quotes. Example: LICENSEKEY a"b gives LICENSEKEY="a""b".
-            var ParamString = parameters.Select(p => p.Key + "=\"" + p.Value?.Replace("\"", "\"\"") + "\"");
+            var quotedParameters = parameters.Select(p => p.Key + "=\"" + p.Value?.Replace("\"", "\"\"") + "\"");
 
-            return string.Join(" ", ParamString);
+            return string.Join(" ", quotedParameters);
         }
 
         private static string BuildSetupComponentsString(UserInput userInput)

@@ -76,11 +76,11 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
 
         private async Task<bool> WaitForRunningApps(List<Tuple<string, Func<string>>> mutexList)
         {
-            foreach (var (mutexName, missingCurrentLanguageTranslation) in mutexList)
+            foreach (var (mutexName, getWarningMessage) in mutexList)
             {
                 if (_mutexHelper.Exists(mutexName))
                 {
-                    WarningMessage = missingCurrentLanguageTranslation.Invoke();
+                    WarningMessage = getWarningMessage.Invoke();
 
                     _logger.Info($"Waiting for application with mutex {mutexName} to close");
                     await _mutexHelper.WaitForMutex(mutexName);

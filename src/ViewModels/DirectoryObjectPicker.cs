@@ -17,7 +17,7 @@ namespace taldario.PDFCreator.Setup.GUI.ViewModels
             {
                 // Throws ActiveDirectoryObjectNotFoundException when the machine is not joined to
                 // a domain. Only the default location depends on this.
-                var name = Domain.GetComputerDomain().Name;
+                Domain.GetComputerDomain();
                 locations = Locations.JoinedDomain; // The computer is in a domain
             }
             catch (ActiveDirectoryObjectNotFoundException)
